@@ -92,7 +92,7 @@ namespace IDS
 
         /// <summary>
         /// Calls run when no other copy of the program runs for this user, else no. The running copy
-        /// keeps its process id and machine name in a lock file in the data folder.
+        /// keeps its process id, machine name and start time in a lock file in the data folder.
         /// </summary>
         public static void Run(Icon icon, Action run, Action no)
         {
@@ -102,28 +102,35 @@ namespace IDS
             Directory.CreateDirectory(DataPath);
 
             string[] other = System.IO.File.Exists(LockFile) ? System.IO.File.ReadAllText(LockFile).Split('\n') : new string[0];
-            if (other.Length == 2 && int.TryParse(other[0], out int pid))
+            if (other.Length == 3 && int.TryParse(other[0], out int pid) && long.TryParse(other[2], out long started))
             {
                 RunsElsewhere = other[1] != Environment.MachineName;
-                if (RunsElsewhere || IsRunning(pid))
+                if (RunsElsewhere || IsRunning(pid, started))
                 {
                     no();
                     return;
                 }
             }
 
-            System.IO.File.WriteAllText(LockFile, Process.GetCurrentProcess().Id + "\n" + Environment.MachineName);
+            using (Process self = Process.GetCurrentProcess())
+            {
+                System.IO.File.WriteAllText(LockFile, self.Id + "\n" + Environment.MachineName + "\n" + self.StartTime.ToUniversalTime().Ticks);
+            }
             try { run(); }
             finally { System.IO.File.Delete(LockFile); }
         }
 
-        private static bool IsRunning(int pid)
+        /// <summary>
+        /// The process still runs when it has the id and started at that time (within a second, as
+        /// start times are read with little precision), so a reused id does not count.
+        /// </summary>
+        private static bool IsRunning(int pid, long started)
         {
             try
             {
                 using (Process p = Process.GetProcessById(pid))
                 {
-                    return !p.HasExited && p.ProcessName == Process.GetCurrentProcess().ProcessName;
+                    return Math.Abs(p.StartTime.ToUniversalTime().Ticks - started) < TimeSpan.TicksPerSecond;
                 }
             }
             catch { return false; }

@@ -1,0 +1,92 @@
+using IDS;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace DalviTra.Tests
+{
+    /// <summary>
+    /// Jobs 1 to 3: the program's start, Program.Main itself.
+    /// </summary>
+    public class StartTests
+    {
+        /// <summary>
+        /// Runs Program.Main; once its window is shown and active, runs whileOpen and closes the window.
+        /// </summary>
+        private static bool RunMain(System.Action<FormMain> whileOpen)
+        {
+            bool opened = false;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                if (Form.ActiveForm is FormMain f)
+                {
+                    timer.Stop();
+                    opened = true;
+                    whileOpen(f);
+                    f.Close();
+                }
+            };
+            timer.Start();
+            typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            timer.Stop();
+            return opened;
+        }
+
+        public void FirstStartWritesSamplesAndShowsCollection()
+        {
+            App.Fresh();
+            Directory.Delete(Sett.DataPath, true);
+            string shown = null;
+
+            Assert.True(RunMain(f => shown = App.Shown(f)));
+
+            Assert.Equal("Collection, Collection/Note 01, Collection/Note 02", shown);
+            Assert.Equal("Collection description", App.Read("Collection.txt"));
+            Assert.Equal("some other text", App.Read("Collection/Note 02.txt"));
+            foreach (string theme in new[] { "Dark", "Darker", "Gray", "Green", "Orange" })
+            {
+                Assert.True(File.Exists(Sett.ThemesPath + theme + ".txt"), theme);
+            }
+            Assert.StartsWith("\"year\"", File.ReadAllText(Sett.SettPath + "_NewNoteDefaultName.txt"));
+            Assert.Equal("_Drafts", File.ReadAllText(Sett.SettPath + "_DraftsCollectionName.txt"));
+        }
+
+        public void BackupFolderStopsTheStart()
+        {
+            App.Fresh();
+            Directory.CreateDirectory(Program.BackupPath);
+            try
+            {
+                Assert.False(RunMain(f => { }));
+                Assert.Contains("will not start until you delete " + Program.BackupPath, Assert.Single(App.Said));
+            }
+            finally { Directory.Delete(Program.BackupPath); }
+        }
+
+        public void SecondStartBringsTheFirstForwardAndEnds()
+        {
+            App.Fresh();
+            int exitCode = -1;
+            bool restored = false;
+
+            RunMain(f =>
+            {
+                f.WindowState = FormWindowState.Minimized;
+                App.Pump();
+                using (Process second = Process.Start(new ProcessStartInfo("mono", "\"" + Sett.AppPath + "DalviTra.exe\"") { UseShellExecute = false }))
+                {
+                    Assert.True(App.Until(() => second.HasExited));
+                    exitCode = second.ExitCode;
+                }
+                restored = App.Until(() => f.WindowState == FormWindowState.Normal && Form.ActiveForm == f);
+            });
+
+            Assert.Equal(0, exitCode);
+            Assert.True(restored);
+        }
+    }
+}
