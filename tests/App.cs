@@ -138,6 +138,22 @@ namespace DalviTra.Tests
         }
 
         /// <summary>
+        /// The mouse on an item of a drop-down menu, shown first if it is not: the item's Click and
+        /// the menu's ItemClicked.
+        /// </summary>
+        public static void Choose(ToolStripItem item)
+        {
+            ToolStrip menu = item.Owner;
+            if (!menu.Visible) { ((ToolStripDropDown)menu).Show(System.Drawing.Point.Empty); }
+            Pump();
+            int x = item.Bounds.X + 5, y = item.Bounds.Y + 5;
+            typeof(Control).GetMethod("OnMouseMove", Any).Invoke(menu, new object[] { new MouseEventArgs(MouseButtons.None, 0, x, y, 0) });
+            typeof(Control).GetMethod("OnMouseDown", Any).Invoke(menu, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+            typeof(Control).GetMethod("OnMouseUp", Any).Invoke(menu, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+            Pump();
+        }
+
+        /// <summary>
         /// A shortcut key, through the form's own key handling.
         /// </summary>
         public static void Key(FormMain f, Keys keys)

@@ -51,10 +51,14 @@ namespace IDS.IO
             catch (Exception ex) { return Fail.Report(ex, report); }
         }
 
+        /// <summary>
+        /// Moves the file, into a new folder too.
+        /// </summary>
         public static bool Move(string path, string newPath, bool report)
         {
             try
             {
+                Directory.CreateDirectory(Path.GetDirectoryName(newPath));
                 File.Move(path, newPath);
                 return true;
             }
