@@ -32,9 +32,9 @@ namespace DalviTra.Tests
         {
             Answerer.Tick += (s, e) =>
             {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && !(f is FormMain));
                 if (box == null) { return; }
-                Said.Add((string)box.GetType().GetField("msgbox_text", Any).GetValue(box));
+                Said.Add((string)box.GetType().GetField("msgbox_text", Any)?.GetValue(box) ?? box.Text);
                 var buttons = box.Controls.OfType<Button>().ToList();
                 string answer = Answers.Count > 0 ? Answers.Dequeue() : buttons.Last().Text;
                 buttons.First(b => b.Text == answer).PerformClick();
@@ -51,13 +51,31 @@ namespace DalviTra.Tests
         {
             Close();
             if (Directory.Exists(Sett.DataPath)) { Directory.Delete(Sett.DataPath, true); }
-            typeof(Program).TypeInitializer.Invoke(null, null);
-            Program.NotesPath = Sett.DataPath + "Notes" + Str.DS;
-            Program.BackupPath = Sett.AppPath + "_backup" + Str.DS;
             Directory.CreateDirectory(Sett.SettPath);
             Directory.CreateDirectory(Sett.ThemesPath);
             Said.Clear();
             Answers.Clear();
+            Reset();
+        }
+
+        /// <summary>
+        /// The program's options as they are at its start, and its folders as Program.Main sets them.
+        /// </summary>
+        private static void Reset()
+        {
+            typeof(Program).TypeInitializer.Invoke(null, null);
+            Program.NotesPath = Sett.DataPath + "Notes" + Str.DS;
+            Program.BackupPath = Sett.AppPath + "_backup" + Str.DS;
+        }
+
+        /// <summary>
+        /// Closes the window and starts the program again on the same data.
+        /// </summary>
+        public static FormMain Restart()
+        {
+            Close();
+            Reset();
+            return Show();
         }
 
         /// <summary>
@@ -154,10 +172,11 @@ namespace DalviTra.Tests
         }
 
         /// <summary>
-        /// A shortcut key, through the form's own key handling.
+        /// A shortcut key, through the form's own key handling, once the form is active again.
         /// </summary>
         public static void Key(FormMain f, Keys keys)
         {
+            Until(() => Form.ActiveForm == f);
             var msg = new Message();
             typeof(FormMain).GetMethod("ProcessCmdKey", Any).Invoke(f, new object[] { msg, keys });
             Pump();

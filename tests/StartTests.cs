@@ -88,5 +88,27 @@ namespace DalviTra.Tests
             Assert.Equal(0, exitCode);
             Assert.True(restored);
         }
+
+        public void DefaultFilesAreWrittenOnlyWhereTheUserHasNoneOfHisOwn()
+        {
+            App.Fresh();
+            Directory.Delete(Sett.DataPath, true);
+            RunMain(f => { });
+            File.WriteAllText(Sett.ThemesPath + "Dark.txt", "WindowColor 1 1 1");
+            File.Move(Sett.ThemesPath + "Gray.txt", Sett.ThemesPath + "_Gray.txt");
+            File.Delete(Sett.SettPath + "_DraftsCollectionName.txt");
+            File.WriteAllText(Sett.SettPath + "DraftsCollectionName.txt", "Mine");
+            File.Delete(Sett.SettPath + "_NewNoteDefaultName.txt");
+            File.WriteAllText(Sett.SettPath + "NewNoteDefaultName.txt", "");
+            Directory.Delete(App.Notes + "Collection", true);
+
+            RunMain(f => { });
+
+            Assert.Equal("WindowColor 1 1 1", File.ReadAllText(Sett.ThemesPath + "Dark.txt"));
+            Assert.False(File.Exists(Sett.ThemesPath + "Gray.txt"));
+            Assert.False(File.Exists(Sett.SettPath + "_DraftsCollectionName.txt"));
+            Assert.True(File.Exists(Sett.SettPath + "_NewNoteDefaultName.txt"));
+            Assert.False(Directory.Exists(App.Notes + "Collection"));
+        }
     }
 }

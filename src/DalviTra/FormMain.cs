@@ -2211,7 +2211,7 @@ namespace DalviTra
         {
             try
             {
-                using (var sw = new StreamWriter(new FileStream(file, FileMode.Open, FileAccess.Write, FileShare.Read), enc))
+                using (var sw = new StreamWriter(new FileStream(file, FileMode.Truncate, FileAccess.Write, FileShare.Read), enc))
                 {
                     sw.Write(text);
                 }

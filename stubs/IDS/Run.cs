@@ -17,11 +17,17 @@ namespace IDS
         /// </summary>
         public static bool Web(string url, bool report) => Open(url, report);
 
+        /// <summary>
+        /// Through xdg-open where Mono runs on Unix (its shell execute finds no opener there), else
+        /// through the shell.
+        /// </summary>
         private static bool Open(string what, bool report)
         {
             try
             {
-                Process.Start(new ProcessStartInfo(what) { UseShellExecute = true });
+                Process.Start(Environment.OSVersion.Platform == PlatformID.Unix
+                    ? new ProcessStartInfo("xdg-open", "\"" + what + "\"") { UseShellExecute = false }
+                    : new ProcessStartInfo(what) { UseShellExecute = true });
                 return true;
             }
             catch (Exception ex)
