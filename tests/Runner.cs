@@ -44,6 +44,7 @@ namespace DalviTra.Tests
                 finally { App.Close(); }
             }
 
+            Directory.Delete(home, true);
             Console.WriteLine($"{passed} passed, {failed} failed");
             return failed > 0 ? 1 : 0;
         }

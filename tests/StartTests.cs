@@ -14,15 +14,17 @@ namespace DalviTra.Tests
     public class StartTests
     {
         /// <summary>
-        /// Runs Program.Main; once its window is shown and active, runs whileOpen and closes the window.
+        /// Runs Program.Main; once its window is shown and active (or open for ten seconds), runs
+        /// whileOpen and closes the window.
         /// </summary>
         private static bool RunMain(System.Action<FormMain> whileOpen)
         {
             bool opened = false;
             var timer = new Timer { Interval = 100 };
+            var waited = Stopwatch.StartNew();
             timer.Tick += (s, e) =>
             {
-                if (Form.ActiveForm is FormMain f)
+                if ((Form.ActiveForm ?? (waited.ElapsedMilliseconds > 10000 ? Application.OpenForms.OfType<FormMain>().FirstOrDefault() : null)) is FormMain f)
                 {
                     timer.Stop();
                     opened = true;

@@ -66,6 +66,7 @@ namespace IDS
         /// <summary>
         /// Creates the program's folders, lets extract write its default files and starts watching for
         /// the messages of a second copy. Their events reach changed on the thread that calls Set.
+        /// This replacement needs none of the program's resources.
         /// </summary>
         public static void Set(ResourceManager resources, bool report, Action extract, FileSystemEventHandler changed)
         {
