@@ -104,14 +104,14 @@ namespace DalviTra.Tests
         }
 
         /// <summary>
-        /// FormMain shown and active on the data as it is.
+        /// FormMain shown, active and with the keyboard focus, on the data as it is.
         /// </summary>
         public static FormMain Show()
         {
             var form = new FormMain(true);
             form.Show();
             form.Activate();
-            Until(() => Form.ActiveForm == form);
+            Until(() => Form.ActiveForm == form && form.ContainsFocus);
             return form;
         }
 
@@ -163,7 +163,8 @@ namespace DalviTra.Tests
         {
             ToolStrip menu = item.Owner;
             if (!menu.Visible) { ((ToolStripDropDown)menu).Show(System.Drawing.Point.Empty); }
-            Pump();
+            Until(() => menu.Visible);
+            menu.PerformLayout();
             int x = item.Bounds.X + 5, y = item.Bounds.Y + 5;
             typeof(Control).GetMethod("OnMouseMove", Any).Invoke(menu, new object[] { new MouseEventArgs(MouseButtons.None, 0, x, y, 0) });
             typeof(Control).GetMethod("OnMouseDown", Any).Invoke(menu, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
@@ -194,7 +195,7 @@ namespace DalviTra.Tests
         }
 
         /// <summary>
-        /// A click on the node, as the tree gets it from the mouse.
+        /// A click on the node, as the tree gets it from the mouse; done once focus is back in the note.
         /// </summary>
         public static void Select(FormMain f, TreeNode node, MouseButtons button = MouseButtons.Left)
         {
@@ -203,7 +204,7 @@ namespace DalviTra.Tests
             var e = new MouseEventArgs(button, 1, at.X + 2, at.Y + at.Height / 2, 0);
             typeof(TreeView).GetMethod("OnMouseDown", Any).Invoke(Tree(f), new object[] { e });
             typeof(TreeView).GetMethod("OnMouseUp", Any).Invoke(Tree(f), new object[] { e });
-            Pump();
+            Until(() => !Get<Timer>(f, "TimerFocus").Enabled);
         }
 
         public static TreeNode Node(FormMain f, string path)
@@ -244,9 +245,8 @@ namespace DalviTra.Tests
         public static void Rename(FormMain f, string name)
         {
             TreeView tree = Tree(f);
-            Until(() => tree.GetType().BaseType.GetField("edit_text_box", Any).GetValue(tree) != null);
-            var editor = (TextBox)typeof(TreeView).GetField("edit_text_box", Any).GetValue(tree);
-            editor.Text = name;
+            Until(() => typeof(TreeView).GetField("edit_node", Any).GetValue(tree) != null);
+            ((TextBox)typeof(TreeView).GetField("edit_text_box", Any).GetValue(tree)).Text = name;
             ((TreeNode)typeof(TreeView).GetField("edit_node", Any).GetValue(tree)).EndEdit(false);
             Pump();
         }
