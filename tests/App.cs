@@ -26,6 +26,10 @@ namespace DalviTra.Tests
         /// The buttons to press in the next message boxes; an unplanned box gets its last button.
         /// </summary>
         public static readonly Queue<string> Answers = new Queue<string>();
+        /// <summary>
+        /// What the user does in the next box before pressing its button.
+        /// </summary>
+        public static Action<Form> InBox;
         private static readonly Timer Answerer = new Timer { Interval = 50 };
 
         static App()
@@ -35,6 +39,8 @@ namespace DalviTra.Tests
                 Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && !(f is FormMain));
                 if (box == null) { return; }
                 Said.Add((string)box.GetType().GetField("msgbox_text", Any)?.GetValue(box) ?? box.Text);
+                InBox?.Invoke(box);
+                InBox = null;
                 var buttons = box.Controls.OfType<Button>().ToList();
                 string answer = Answers.Count > 0 ? Answers.Dequeue() : buttons.Last().Text;
                 buttons.First(b => b.Text == answer).PerformClick();
@@ -55,6 +61,7 @@ namespace DalviTra.Tests
             Directory.CreateDirectory(Sett.ThemesPath);
             Said.Clear();
             Answers.Clear();
+            InBox = null;
             Reset();
         }
 
@@ -170,6 +177,18 @@ namespace DalviTra.Tests
             typeof(Control).GetMethod("OnMouseDown", Any).Invoke(menu, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
             typeof(Control).GetMethod("OnMouseUp", Any).Invoke(menu, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
             Pump();
+        }
+
+        /// <summary>
+        /// A click on the entry of the box's list that holds it, scrolled into view first.
+        /// </summary>
+        public static void Pick(Form box, string entry)
+        {
+            ListBox list = box.Controls.OfType<ListBox>().First(l => l.FindStringExact(entry) >= 0);
+            var at = list.GetItemRectangle(list.TopIndex = list.FindStringExact(entry));
+            var e = new MouseEventArgs(MouseButtons.Left, 1, at.X + 2, at.Y + at.Height / 2, 0);
+            typeof(Control).GetMethod("OnMouseDown", Any).Invoke(list, new object[] { e });
+            typeof(Control).GetMethod("OnMouseUp", Any).Invoke(list, new object[] { e });
         }
 
         /// <summary>

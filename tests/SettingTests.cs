@@ -56,19 +56,26 @@ namespace DalviTra.Tests
             }
         }
 
-        public void FontsChosenInTheDialogAreKept()
+        public void FontsChosenInTheDialogAreAppliedAndKept()
         {
             FormMain f = Open("A/n.txt", "x");
-            foreach (var (dialog, button) in new[] { ("fontNote", "btnNoteFont"), ("fontTree", "btnTreeFont"), ("fontMenus", "btnMenuFonts") })
+            Select(f, Node(f, "A/n"));
+            // Another entry chosen in each dialog's lists, then OK; then another again, and Cancel.
+            foreach (var (family, button) in new[] { ("DejaVu Serif", "OK"), ("DejaVu Sans Mono", "Cancel") })
             {
-                Get<FontDialog>(f, dialog).Font = new Font("DejaVu Serif", 14f);
-                Answers.Enqueue("OK");
-                Click(f, button);
+                foreach (string item in new[] { "btnNoteFont", "btnTreeFont", "btnMenuFonts" })
+                {
+                    InBox = box => { Pick(box, family); Pick(box, "14"); };
+                    Answers.Enqueue(button);
+                    Click(f, item);
+                    f.Refresh();
+                    Pump();
+                }
             }
 
             for (int start = 0; start < 2; start++)
             {
-                Assert.Equal(new[] { "DejaVu Serif" }, new[] { Box(f).Font, Tree(f).Font, Get<MenuStrip>(f, "msSet").Font }.Select(x => x.Name).Distinct());
+                Assert.Equal(new[] { "DejaVu Serif" }, new[] { Box(f).Font, Tree(f).Font, Node(f, "A").NodeFont, Get<MenuStrip>(f, "msSet").Font }.Select(x => x.Name).Distinct());
                 Assert.Equal(14f, Box(f).Font.SizeInPoints);
                 Assert.True(Tree(f).Font.Bold);
                 f = Restart();

@@ -31,6 +31,9 @@ namespace DalviTra
         private TreeNode SelectedNode;
         private TreeNode HoverNode;
         private Font TreeFontBold;
+        // Mono's FontDialog disposes the font it holds each time the choice in its lists changes,
+        // so no control or node gets that object: they get copies, the tree's regular one here.
+        private Font TreeFont;
 
         // Command Line
         readonly bool UseCmd;
@@ -113,6 +116,7 @@ namespace DalviTra
             InitEnc();
 
             treeColl.Font = TreeFontBold;
+            TreeFont = new Font(TreeFontBold, FontStyle.Regular);
             SetNoteFont();
             SetMenuFonts();
 
@@ -1305,7 +1309,7 @@ namespace DalviTra
         /// </summary>
         private TreeNode GetNode(string name, string text = null)
         {
-            return new TreeNode(text ?? name) { Name = name, NodeFont = fontTree.Font, BackColor = treeColl.BackColor,
+            return new TreeNode(text ?? name) { Name = name, NodeFont = TreeFont, BackColor = treeColl.BackColor,
                                                                                        ForeColor = treeColl.ForeColor };
         }
 
@@ -1610,7 +1614,7 @@ namespace DalviTra
                 if (SelectedNode != null)
                 {
                     SelectedNode.ForeColor = Program.WindowTextColor;
-                    SelectedNode.NodeFont = fontTree.Font;
+                    SelectedNode.NodeFont = TreeFont;
                 }
 
                 ClearText();
@@ -1723,7 +1727,7 @@ namespace DalviTra
                         }
                         else
                         {
-                            HoverNode.NodeFont = fontTree.Font;
+                            HoverNode.NodeFont = TreeFont;
                         }
                     }
 
@@ -1733,7 +1737,7 @@ namespace DalviTra
             }
             else if (HoverNode != null && HoverNode != SelectedNode)
             {
-                HoverNode.NodeFont = fontTree.Font;
+                HoverNode.NodeFont = TreeFont;
                 HoverNode = null;
             }
         }
@@ -1744,7 +1748,7 @@ namespace DalviTra
             {
                 if (HoverNode != SelectedNode)
                 {
-                    HoverNode.NodeFont = fontTree.Font;
+                    HoverNode.NodeFont = TreeFont;
                 }
                 HoverNode = null;
             }
@@ -1852,7 +1856,7 @@ namespace DalviTra
 
         private void SetNoteFont()
         {
-            rtboxNote.Font = fontNote.Font;
+            rtboxNote.Font = new Font(fontNote.Font, fontNote.Font.Style);
 
             // Turning URL detection off and on again makes the box detect links again after the
             // font change.
@@ -1870,6 +1874,7 @@ namespace DalviTra
                 // The bold font is derived from the dialog's choice. The dialog itself is kept at
                 // regular style, because WriteSettings stores the tree family and size only.
                 TreeFontBold = new Font(fontTree.Font, FontStyle.Bold);
+                TreeFont = new Font(fontTree.Font, FontStyle.Regular);
                 if (fontTree.Font.Style != FontStyle.Regular)
                 {
                     fontTree.Font = new Font(fontTree.Font, FontStyle.Regular);
@@ -1888,7 +1893,7 @@ namespace DalviTra
 
         private void SetMenuFonts()
         {
-            msSet.Font = msAct.Font = Font = fontMenus.Font;
+            msSet.Font = msAct.Font = Font = new Font(fontMenus.Font, fontMenus.Font.Style);
             tboxFind.Font = tboxFilter.Font = Font;
             // The status label is 4 pixels taller than one line of the menu font.
             labStatus.Height = Font.Height + 4;
@@ -1903,6 +1908,11 @@ namespace DalviTra
             {
                 SetTreeFont();
             }
+            else
+            {
+                // Mono's FontDialog keeps the choice it was cancelled on; the font in use goes back.
+                fontTree.Font = TreeFont;
+            }
         }
 
         private void btnNoteFont_Click(object sender, EventArgs e)
@@ -1911,6 +1921,11 @@ namespace DalviTra
             {
                 SetNoteFont();
             }
+            else
+            {
+                // Mono's FontDialog keeps the choice it was cancelled on; the font in use goes back.
+                fontNote.Font = rtboxNote.Font;
+            }
         }
 
         private void btnMenuFonts_Click(object sender, EventArgs e)
@@ -1918,6 +1933,11 @@ namespace DalviTra
             if (fontMenus.ShowDialog() == DialogResult.OK)
             {
                 SetMenuFonts();
+            }
+            else
+            {
+                // Mono's FontDialog keeps the choice it was cancelled on; the font in use goes back.
+                fontMenus.Font = Font;
             }
         }
 
