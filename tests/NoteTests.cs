@@ -230,29 +230,29 @@ namespace DalviTra.Tests
 
         public void TextActionsChangeTheNote()
         {
-            FormMain f = Open("A/n.txt", "  a  \n\nb \n c");
+            FormMain f = Open("A/n.txt", "  \u00e9\u03b5  \n\n\n\nb \n c");
             Select(f, Node(f, "A/n"));
             Click(f, "btnTrimLines");
-            Assert.Equal("a\n\nb\nc", Box(f).Text);
+            Assert.Equal("\u00e9\u03b5\n\n\n\nb\nc", Box(f).Text);
             Assert.StartsWith("*", f.Text);
             Click(f, "btnRemEmpty");
-            Assert.Equal("a\nb\nc", Box(f).Text);
+            Assert.Equal("\u00e9\u03b5\nb\nc", Box(f).Text);
             Click(f, "btnAddEmpty");
-            Assert.Equal("a\n\nb\n\nc", Box(f).Text);
+            Assert.Equal("\u00e9\u03b5\n\nb\n\nc", Box(f).Text);
 
             Key(f, Keys.Control | Keys.S);
-            Assert.Equal("a\n\nb\n\nc", Read("A/n.txt"));
+            Assert.Equal("\u00e9\u03b5\n\nb\n\nc", Read("A/n.txt"));
 
-            Box(f).Select(0, 1);
+            Box(f).Select(0, 2);
             Click(f, "btnCut");
             Assert.Equal("\n\nb\n\nc", Box(f).Text);
             Box(f).Select(Box(f).TextLength, 0);
             Click(f, "btnPaste");
-            Assert.Equal("\n\nb\n\nc\na", Box(f).Text);
+            Assert.Equal("\n\nb\n\nc\n\u00e9\u03b5", Box(f).Text);
             Click(f, "btnUndo");
             Assert.Equal("\n\nb\n\nc\n", Box(f).Text);
             Click(f, "btnRedo");
-            Assert.Equal("\n\nb\n\nc\na", Box(f).Text);
+            Assert.Equal("\n\nb\n\nc\n\u00e9\u03b5", Box(f).Text);
         }
 
         public void FilterMatchesNamesAsOnePhraseAndTextsWordByWordWithoutCase()

@@ -28,6 +28,12 @@ namespace DalviTra.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(png));
             FormMain f = Open("A/n.txt", "a line\nanother line");
             Select(f, Node(f, "A/n"));
+            string status = Status(f);
+            Directory.CreateDirectory(png);
+            Click(f, "btnNoteToPng");
+            Directory.Delete(png);
+            Assert.Single(Said);
+            Assert.Equal(status, Status(f));
 
             Click(f, "btnNoteToPng");
 

@@ -838,6 +838,7 @@ namespace DalviTra
             }
             catch (Exception ex)
             {
+                codec = null; // Nothing was saved, so the status stays.
                 Interface.UI.Say(ex);
             }
 
@@ -3047,7 +3048,7 @@ namespace DalviTra
         {
             if (SelectedNode != null && Str.NotEmpty(rtboxNote.Text))
             {
-                SetText(rtboxNote.Text.Replace("\n\n", NL).Trim(), false);
+                SetText(string.Join(NL, rtboxNote.Text.Split(new char[] { '\n' }, Str.RemEmpty)).Trim(), false);
                 NoteModified = true;
                 labStatus.Text = "Empty lines removed from \"" + SelectedNode.Name + "\".";
             }
@@ -3116,7 +3117,7 @@ namespace DalviTra
                 }
 
                 rtboxNote.Focus();
-                rtboxNote.Paste(DataFormats.GetFormat(DataFormats.Text));
+                rtboxNote.Paste(DataFormats.GetFormat(DataFormats.UnicodeText));
             }
         }
 
@@ -3233,7 +3234,7 @@ namespace DalviTra
             {
                 // Pasting always inserts plain text, so no formatting from the clipboard enters
                 // the note.
-                rtboxNote.Paste(DataFormats.GetFormat(DataFormats.Text));
+                rtboxNote.Paste(DataFormats.GetFormat(DataFormats.UnicodeText));
                 e.Handled = true;
             }
         }
