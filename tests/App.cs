@@ -39,8 +39,9 @@ namespace DalviTra.Tests
                 Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && !(f is FormMain));
                 if (box == null) { return; }
                 Said.Add((string)box.GetType().GetField("msgbox_text", Any)?.GetValue(box) ?? box.Text);
-                InBox?.Invoke(box);
+                Action<Form> inBox = InBox;
                 InBox = null;
+                inBox?.Invoke(box);
                 var buttons = box.Controls.OfType<Button>().ToList();
                 string answer = Answers.Count > 0 ? Answers.Dequeue() : buttons.Last().Text;
                 buttons.First(b => b.Text == answer).PerformClick();
@@ -189,6 +190,18 @@ namespace DalviTra.Tests
             var e = new MouseEventArgs(MouseButtons.Left, 1, at.X + 2, at.Y + at.Height / 2, 0);
             typeof(Control).GetMethod("OnMouseDown", Any).Invoke(list, new object[] { e });
             typeof(Control).GetMethod("OnMouseUp", Any).Invoke(list, new object[] { e });
+        }
+
+        /// <summary>
+        /// A drag with the left button on the control.
+        /// </summary>
+        public static void Drag(Control control, System.Drawing.Point from, System.Drawing.Point to)
+        {
+            foreach (var (name, at) in new[] { ("OnMouseDown", from), ("OnMouseMove", to), ("OnMouseUp", to) })
+            {
+                typeof(Control).GetMethod(name, Any).Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0) });
+            }
+            Pump();
         }
 
         /// <summary>

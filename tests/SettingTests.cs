@@ -62,6 +62,20 @@ namespace DalviTra.Tests
             }
         }
 
+        public void SplitterComesBackWhereItWasLeft()
+        {
+            FormMain f = Open("A/n.txt", "x");
+            var split = Get<SplitContainer>(f, "splitNotes");
+            Drag(split, new Point(split.SplitterDistance + 2, 100), new Point(406, 100));
+            Assert.Equal(404, split.SplitterDistance);
+
+            for (int start = 0; start < 2; start++)
+            {
+                f = Restart();
+                Assert.Equal(404, Get<SplitContainer>(f, "splitNotes").SplitterDistance);
+            }
+        }
+
         public void FontsChosenInTheDialogAreAppliedAndKept()
         {
             FormMain f = Open("A/n.txt", "x");

@@ -61,9 +61,22 @@ namespace DalviTra.Tests
         {
             App.Fresh();
             Directory.CreateDirectory(Program.BackupPath);
+            int exitCode = -1;
+            // A second start while the message is shown.
+            App.InBox = box =>
+            {
+                using (Process second = Process.Start(new ProcessStartInfo("mono", "\"" + Sett.AppPath + "DalviTra.exe\"") { UseShellExecute = false }))
+                {
+                    App.Until(() => second.HasExited);
+                    exitCode = second.ExitCode;
+                }
+                var waited = Stopwatch.StartNew();
+                App.Until(() => Application.OpenForms.OfType<FormMain>().Any() || waited.ElapsedMilliseconds > 2000);
+            };
             try
             {
                 Assert.False(RunMain(f => { }));
+                Assert.Equal(0, exitCode);
                 Assert.Contains("will not start until you delete " + Program.BackupPath, Assert.Single(App.Said));
             }
             finally { Directory.Delete(Program.BackupPath); }

@@ -100,6 +100,9 @@ namespace IDS.Interface
         public static void Set(Form form, Action init, string title, bool setIcon, bool center)
         {
             init();
+            // Mono auto-scales a form below its MinimumSize, which Windows holds it to, and lets it grow to that size
+            // only once shown, so that a SplitContainer moves the splitter restored in Load: it starts at that size.
+            form.Size = new Size(Math.Max(form.Width, form.MinimumSize.Width), Math.Max(form.Height, form.MinimumSize.Height));
             form.Text = Str.IsEmpty(title) ? Sett.Product : Sett.Product + " - " + title;
             if (setIcon && Sett.Icon != null) { form.Icon = Sett.Icon; }
             if (center) { form.StartPosition = FormStartPosition.CenterScreen; }

@@ -5,6 +5,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Resources;
 using System.Threading;
@@ -84,7 +85,9 @@ namespace IDS
             extract();
 
             SynchronizationContext ui = SynchronizationContext.Current ?? new WindowsFormsSynchronizationContext();
-            void post(object s, FileSystemEventArgs e) => ui.Post(_ => changed(s, e), null);
+            // A message is handed on only once the program's window runs, so that a message box shown before it (the
+            // backup guard's, which must end the start) opens no window; until then a second start's message is dropped.
+            void post(object s, FileSystemEventArgs e) => ui.Post(_ => { if (Application.OpenForms.Cast<Form>().Any(f => !f.Modal)) { changed(s, e); } }, null);
             Watcher = new FileSystemWatcher(IpcPath);
             Watcher.Created += post;
             Watcher.Changed += post;
