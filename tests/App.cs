@@ -187,13 +187,12 @@ namespace DalviTra.Tests
         {
             ListBox list = box.Controls.OfType<ListBox>().First(l => l.FindStringExact(entry) >= 0);
             var at = list.GetItemRectangle(list.TopIndex = list.FindStringExact(entry));
-            var e = new MouseEventArgs(MouseButtons.Left, 1, at.X + 2, at.Y + at.Height / 2, 0);
-            typeof(Control).GetMethod("OnMouseDown", Any).Invoke(list, new object[] { e });
-            typeof(Control).GetMethod("OnMouseUp", Any).Invoke(list, new object[] { e });
+            var point = new System.Drawing.Point(at.X + 2, at.Y + at.Height / 2);
+            Drag(list, point, point);
         }
 
         /// <summary>
-        /// A drag with the left button on the control.
+        /// A drag with the left button on the control; a click where both points are one.
         /// </summary>
         public static void Drag(Control control, System.Drawing.Point from, System.Drawing.Point to)
         {
@@ -201,7 +200,6 @@ namespace DalviTra.Tests
             {
                 typeof(Control).GetMethod(name, Any).Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0) });
             }
-            Pump();
         }
 
         /// <summary>
