@@ -771,8 +771,14 @@ namespace DalviTra
 
             graph.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.Default;
             graph.TextRenderingHint = System.Drawing.Text.TextRenderingHint.SystemDefault;
-            graph.DrawString(text, rtboxNote.Font, new SolidBrush(Color.Black), new RectangleF(0, 0, w, h), format);
+            graph.DrawString(text, rtboxNote.Font, Brushes.Black, new RectangleF(0, 0, w, h), format);
             graph.Flush();
+
+            // Only the image is handed back; the measuring bitmap and the drawing objects are released.
+            graph.Dispose();
+            drawing.Dispose();
+            image.Dispose();
+            format.Dispose();
 
             return img;
         }
@@ -864,6 +870,7 @@ namespace DalviTra
                 // The image is named after the note's display text and saved to the Desktop. An
                 // existing file of the same name is replaced by Bitmap.Save.
                 SaveIm(Spec.Desktop + Str.DS + SelectedNode.Text, visCapture, ImageType.Png, 100);
+                visCapture.Dispose();
             }
         }
 
@@ -871,7 +878,9 @@ namespace DalviTra
         {
             if (SelectedNode != null && Str.NotEmpty(rtboxNote.Text))
             {
-                SaveIm(Spec.Desktop + Str.DS + SelectedNode.Text, CreateTextImage(rtboxNote.Text), ImageType.Png, 100);
+                Bitmap image = CreateTextImage(rtboxNote.Text);
+                SaveIm(Spec.Desktop + Str.DS + SelectedNode.Text, image, ImageType.Png, 100);
+                image.Dispose();
             }
         }
 
@@ -2416,6 +2425,7 @@ namespace DalviTra
                                 // skipped; a value that is out of range or not a number throws,
                                 // and the system theme is then used.
                                 string[] line = sr.ReadLine().Split(new char[] { ' ' }, Str.RemEmpty);
+                                if (line.Length == 0) { continue; } // A blank line is skipped too.
                                 switch (line[0])
                                 {
                                     case "MenuColor":
