@@ -573,10 +573,10 @@ namespace DalviTra
                     bw.Write(Program.Enc.CodePage);
 
                     // The splitter distance is stored as UInt16. A larger value would wrap around
-                    // when cast, so it is clamped to 65535 instead.
-                    if (splitNotes.SplitterDistance > 65535) // Exceeds UInt16
+                    // when cast, so it is clamped to UInt16.MaxValue instead.
+                    if (splitNotes.SplitterDistance > UInt16.MaxValue)
                     {
-                        bw.Write((UInt16)65535);
+                        bw.Write(UInt16.MaxValue);
                     }
                     else
                     {
@@ -1982,13 +1982,13 @@ namespace DalviTra
 
         private void menuEnc_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
         {
-            if (e.ClickedItem is ToolStripMenuItem b)
+            if (e.ClickedItem is ToolStripMenuItem item)
             {
-                Encoding enc = b.Tag as Encoding;
+                Encoding enc = item.Tag as Encoding;
 
                 if (enc.CodePage != Program.Enc.CodePage && ChangeEnc(enc))
                 {
-                    (e.ClickedItem as ToolStripMenuItem).Checked = true;
+                    item.Checked = true;
                 }
             }
         }
@@ -2085,12 +2085,12 @@ namespace DalviTra
         {
             foreach (ToolStripItem menu in menuEnc.Items)
             {
-                if (menu is ToolStripMenuItem) { (menu as ToolStripMenuItem).Checked = false; }
+                if (menu is ToolStripMenuItem item) { item.Checked = false; }
             }
 
             foreach (ToolStripItem menu in menuWinEnc.Items)
             {
-                if (menu is ToolStripMenuItem) { (menu as ToolStripMenuItem).Checked = false; }
+                if (menu is ToolStripMenuItem item) { item.Checked = false; }
             }
 
             btnUnicode.Checked = btnUTF8.Checked = false;
@@ -2453,9 +2453,9 @@ namespace DalviTra
 
                         foreach (ToolStripItem menu in menuThemes.Items)
                         {
-                            if (menu is ToolStripMenuItem)
+                            if (menu is ToolStripMenuItem item)
                             {
-                                (menu as ToolStripMenuItem).Checked = (menu as ToolStripMenuItem).Text.Equals(theme, Str.Case);
+                                item.Checked = item.Text.Equals(theme, Str.Case);
                             }
                         }
 
@@ -2479,9 +2479,9 @@ namespace DalviTra
 
             foreach (ToolStripItem menu in menuThemes.Items)
             {
-                if (menu is ToolStripMenuItem)
+                if (menu is ToolStripMenuItem item)
                 {
-                    (menu as ToolStripMenuItem).Checked = false;
+                    item.Checked = false;
                 }
             }
 
@@ -2492,7 +2492,7 @@ namespace DalviTra
 
         private void menuThemes_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
         {
-            if (e.ClickedItem is ToolStripMenuItem && !(e.ClickedItem as ToolStripMenuItem).Checked)
+            if (e.ClickedItem is ToolStripMenuItem item && !item.Checked)
             {
                 // Item 0 is "System" and item 1 a separator, so only items from index 2 onward are
                 // theme files.
@@ -2575,11 +2575,8 @@ namespace DalviTra
 
         private void menuTags_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
         {
-            ToolStripItem clicked = e.ClickedItem;
-
-            if (clicked is ToolStripMenuItem)
+            if (e.ClickedItem is ToolStripMenuItem tag)
             {
-                ToolStripMenuItem tag = clicked as ToolStripMenuItem;
                 // Assigning toggles the check mark and then tests the new state.
                 if (tag.Checked = !tag.Checked)
                 {
