@@ -81,10 +81,10 @@ namespace DalviTra
 
                 // A custom drafts collection name is read from a one-line file. It is used only
                 // when non-empty and valid as a folder name; otherwise the built-in default stays.
-                if (IO.Files.ReadLine(Sett.SettPath + "DraftsCollectionName.txt", out string tmp, false)
-                    && Str.NotEmpty(tmp) && IO.Paths.IsNameValid(tmp, false))
+                if (IO.Files.ReadLine(Sett.SettPath + "DraftsCollectionName.txt", out string draftsName, false)
+                    && Str.NotEmpty(draftsName) && IO.Paths.IsNameValid(draftsName, false))
                 {
-                    Program.DraftsCollectionName = tmp;
+                    Program.DraftsCollectionName = draftsName;
                 }
             }
             else
@@ -1550,15 +1550,15 @@ namespace DalviTra
                     }
                     else
                     {
-                        string parentPath = GetPath(e.Node.Parent) + Str.DS + newName + ".txt";
+                        string newPath = GetPath(e.Node.Parent) + Str.DS + newName + ".txt";
 
                         // A case-only rename of a note is allowed even though the target file
                         // already exists.
-                        if (IO.Files.Is(parentPath) && !oldName.Equals(newName, Str.Case))
+                        if (IO.Files.Is(newPath) && !oldName.Equals(newName, Str.Case))
                         {
                             Interface.UI.Say("A note named \"" + newName + "\" already exists", false, true);
                         }
-                        else if (IO.Files.Rename(GetPath(e.Node), parentPath, false))
+                        else if (IO.Files.Rename(GetPath(e.Node), newPath, false))
                         {
                             e.Node.Text = e.Node.Name = newName;
 
@@ -1566,7 +1566,7 @@ namespace DalviTra
                             {
                                 // A renamed note under an active filter stays visible even if its
                                 // new name no longer matches.
-                                FilterPass.Add(parentPath);
+                                FilterPass.Add(newPath);
                             }
 
                             labStatus.Text = "Note renamed to \"" + newName + "\".";
@@ -1694,8 +1694,8 @@ namespace DalviTra
                         {
                             for (int i = 0, count = treeColl.Nodes.Count; i < count; i++)
                             {
-                                TreeNode tmp = treeColl.Nodes[i];
-                                if (tmp != n && tmp != n.Parent) { tmp.Collapse(); }
+                                TreeNode coll = treeColl.Nodes[i];
+                                if (coll != n && coll != n.Parent) { coll.Collapse(); }
                             }
                         }
 
@@ -2638,10 +2638,10 @@ namespace DalviTra
         {
             btnCutText.Enabled = btnCopyText.Enabled = Str.NotEmpty(rtboxNote.SelectedText);
 
-            string tmp = GetClipboardToolTip();
-            if (btnPasteText.Enabled = Str.NotEmpty(tmp))
+            string toolTip = GetClipboardToolTip();
+            if (btnPasteText.Enabled = Str.NotEmpty(toolTip))
             {
-                btnPasteText.ToolTipText = tmp;
+                btnPasteText.ToolTipText = toolTip;
             }
         }
 

@@ -113,7 +113,7 @@ namespace DalviTra
                 }
                 Application.Run(new FormMain(true));
             }
-            void no()
+            void alreadyRuns()
             {
                 if (!Sett.Licensed)
                     IPC.SendAppRuns();
@@ -135,11 +135,11 @@ namespace DalviTra
                 Try.WriteSettTextCon("_Drafts", "_DraftsCollectionName.txt", SkipPathType.Len, "DraftsCollectionName.txt");
                 // Quoted tokens in this template are replaced by GetNewName. At 09:05:07 the part
                 // "hour"."min"'"sec" becomes 09.05'07.
-                string eample = "\"year\".\"month\".\"day\"-\"hour\".\"min\"'\"sec\"";
-                Try.WriteSettTextCon(eample + " New collection", "_NewCollectionDefaultName.txt", SkipPathType.Len, "NewCollectionDefaultName.txt");
-                Try.WriteSettTextCon(eample + " New note", "_NewNoteDefaultName.txt", SkipPathType.Len, "NewNoteDefaultName.txt");
-                Try.WriteSettTextCon(eample + " New note", "_NewDraftDefaultName.txt", SkipPathType.Len, "NewDraftDefaultName.txt");
-                Try.WriteSettTextCon("\"originalName\" " + eample, "_DuplicateNoteDefaultName.txt", SkipPathType.Len, "DuplicateNoteDefaultName.txt");
+                string template = "\"year\".\"month\".\"day\"-\"hour\".\"min\"'\"sec\"";
+                Try.WriteSettTextCon(template + " New collection", "_NewCollectionDefaultName.txt", SkipPathType.Len, "NewCollectionDefaultName.txt");
+                Try.WriteSettTextCon(template + " New note", "_NewNoteDefaultName.txt", SkipPathType.Len, "NewNoteDefaultName.txt");
+                Try.WriteSettTextCon(template + " New note", "_NewDraftDefaultName.txt", SkipPathType.Len, "NewDraftDefaultName.txt");
+                Try.WriteSettTextCon("\"originalName\" " + template, "_DuplicateNoteDefaultName.txt", SkipPathType.Len, "DuplicateNoteDefaultName.txt");
                 // Sample notes are written only when the notes folder does not exist, so an
                 // existing collection is never topped up with samples.
                 if (Folders.Missing(NotesPath))
@@ -173,7 +173,7 @@ namespace DalviTra
                 sb.Append("WindowTextColor "); sb.AppendLine(windTextColor);
                 Try.WriteTextCon(sb.ToString(), Sett.ThemesPath + name + ".txt", SkipPathType.All, "_" + name + ".txt");
             }
-            Sett.Run(Properties.Resources.notes64, run, no);
+            Sett.Run(Properties.Resources.notes64, run, alreadyRuns);
         }
 
         static void ShowForm(bool useCmd)
@@ -186,7 +186,7 @@ namespace DalviTra
                     if (useCmd && Sett.Licensed)
                         (f as FormMain).TimerCmd.Enabled = true;
             }
-            else using (var wfm = new FormMain(useCmd)) wfm.ShowDialog();
+            else using (var form = new FormMain(useCmd)) form.ShowDialog();
         }
 
         private static string GetNewName(string settFileName, string defaultNewName)

@@ -95,10 +95,10 @@ namespace IDS
         }
 
         /// <summary>
-        /// Calls run when no other copy of the program runs for this user, else no. The running copy
+        /// Calls run when no other copy of the program runs for this user, else alreadyRuns. The running copy
         /// keeps its process id, machine name and start time in a lock file in the data folder.
         /// </summary>
-        public static void Run(Icon icon, Action run, Action no)
+        public static void Run(Icon icon, Action run, Action alreadyRuns)
         {
             Icon = icon;
             Application.EnableVisualStyles();
@@ -111,7 +111,7 @@ namespace IDS
                 RunsElsewhere = other[1] != Environment.MachineName;
                 if (RunsElsewhere || IsRunning(pid, started))
                 {
-                    no();
+                    alreadyRuns();
                     return;
                 }
             }
